@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Assets.Scripts.BattleArea {
+  public class CloudObject : MonoBehaviour {
+    public SpriteRenderer spriteRenderer;
+
+    private float PixelValue { get { return 0f; } }
+    public Vector3 mov = Vector3.one;
+
+    private void LateUpdate() {
+      // Uses fixedDeltaTime inside LateUpdate, so the drift per frame is constant regardless of
+      // frame rate. The cloud moves by -mov, with the default of one unit per axis.
+      transform.position -= mov * Time.fixedDeltaTime;
+    }
+  }
+}
