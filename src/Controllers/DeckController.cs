@@ -1,4 +1,3 @@
-using Assets.Scripts.Board;
 using Assets.Scripts.Cards;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Unit.Player;

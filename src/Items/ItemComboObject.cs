@@ -1,7 +1,5 @@
 using System.Linq;
-using Assets.Scripts.Core;
 using Assets.Scripts.InputFeatures;
-using Assets.Scripts.Types;
 using Assets.Scripts.UI;
 using Assets.Scripts.Unit.Player;
 using DG.Tweening;

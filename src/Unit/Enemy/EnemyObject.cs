@@ -252,7 +252,7 @@ namespace Assets.Scripts.Unit.Enemy
 
 				#region Show Predicted CardDamage
 
-				if (card.Card.ActionType == Cards.Model.DamageType.ATTACK)
+				if (card.Card.ActionType == CardActionType.Attack)
 				{
 					var player = GameController.GetPlayerObject.unitView;
 

@@ -1,9 +1,7 @@
-using Assets.Scripts.Camp;
 using Assets.Scripts.Cards;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Items;
 using Assets.Scripts.Unit.Enemy;
-using Assets.Scripts.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

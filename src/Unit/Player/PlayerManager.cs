@@ -4,9 +4,7 @@ using UnityEngine;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Globals;
 using Assets.Scripts.Unit.Enemy;
-using Assets.Scripts.World;
 using Assets.Scripts.Extensions;
 
 namespace Assets.Scripts.Unit.Player
