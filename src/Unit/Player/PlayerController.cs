@@ -127,8 +127,8 @@ namespace Assets.Scripts.Unit.Player
         }
 
         /// <summary>
-        /// Restores a run onto the existing Player. Deck and status are cleared and refilled, and
-        /// bag items are appended. Any saved name with no match in its database makes First throw.
+        /// Restores a run onto the existing Player. Deck, status, equipment and bag are cleared and
+        /// refilled. Any saved name with no match in its database makes First throw.
         /// </summary>
         public static void LoadData()
         {
@@ -149,6 +149,8 @@ namespace Assets.Scripts.Unit.Player
             i.Player.DificultLevel = playerData.dificultLevel;
             i.Player.Deck.Clear();
             i.Player.status.Clear();
+            i.Player.Inventory.EquipedItems.ForEach(p => p.itemModel = null);
+            i.Player.Inventory.InBag.Clear();
             // Items, cards and statuses are stored by name and resolved back to database assets
             // here.
             var equipedItems = playerData.EquipedItems.Select(p => ItemDatabase.GetAll().First(q => q.Name == p)).ToList();
