@@ -6,7 +6,10 @@ using Assets.Scripts.UI;
 using Assets.Scripts.Unit.Player;
 using Host;
 using UnityEngine;
+using Assets.Scripts.Unit.Enemy;
+using Assets.Scripts.Cards;
 using Xunit;
+using Pointer = UnityEngine.Pointer;
 
 namespace Tests
 {
@@ -23,6 +26,148 @@ namespace Tests
             Assert.Equal(0.5f, PlayerController.LoadPlayerData().Room);
             Assert.Equal("prebattle screen", ScreensController.i.activeScreen);
             Assert.Equal(0, Debug.Errors);
+        }
+
+        /// <summary>Seeds the game's Random so that its next roll (a card's crit roll) is within the range.</summary>
+        static void NextRollBetween(float min, float max)
+        {
+            for (int seed = 1; ; seed++)
+            {
+                UnityEngine.Random.InitState(seed);
+                float roll = UnityEngine.Random.Range(0f, 100f);
+                if (roll > min && roll <= max) { UnityEngine.Random.InitState(seed); return; }
+            }
+        }
+
+        static EnemyObject Front => Enemies.OrderBy(e => e.transform.position.x).First();
+        static EnemyObject Back => Enemies.OrderBy(e => e.transform.position.x).Last();
+
+        [Fact]
+        public void StartingTheBattleSavesSpawnsTheGroupRunsAndDrawsTheHand()
+        {
+            NewGame();
+            var nodes = Enumerable.Range(1, 6).Select(i => Play.Find($"Node {i}").GetComponent<Node>()).ToList();
+            Assert.Equal(Color.yellow, nodes[0].backgroundImage.color);
+            Assert.Equal(new[] { false, false, false, false, true, true }, nodes.Select(n => n.bigNode));
+            Play.Click("Start");
+            Assert.Equal(GameState.StartBattle, PlayerController.LoadPlayerData().currentState);
+            Assert.True(Assets.Scripts.BattleArea.PropsArea.Moving);
+            Play.Frames(2);
+            Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+            Until(() => BattleController.i.endTurnButton.interactable);
+            Assert.Equal("Battle LOOP", AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name);
+            Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+            var row = BattleController.i.Enemies.Select(e => e.transform.position).ToList();
+            Assert.True(row.Zip(row.Skip(1), (a, b) => a.x > b.x && a.y == b.y).All(x => x));
+            Assert.Equal(4, HandCards.Count);
+            Assert.Equal(3, Player.actionPoints);
+            Assert.True(Play.Find("Tutorial Step 1").activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheTutorialStepsForwardAndBackAndIsSavedWhenItEnds()
+        {
+            NewBattle();
+            Play.Click("Tutorial Next");
+            Assert.True(Play.Find("Tutorial Step 2").activeInHierarchy);
+            Play.Click("Tutorial Previous");
+            Assert.True(Play.Find("Tutorial Step 1").activeInHierarchy);
+            for (int i = 0; i < 3; i++) Play.Click("Tutorial Next");
+            Until(() => !Play.Find("Tutorial").transform.GetChild(0).gameObject.activeSelf);
+            Play.Frames(2);
+            Assert.True(PlayerSettingsController.playerSettings.TutorialEnded);
+            Restart();
+            NewBattle();
+            Assert.False(Play.Find("Tutorial").transform.GetChild(0).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AnAttackAimedAtAnEnemyDealsAtaTimesDamageWithTheIdealTargetBonus()
+        {
+            NewBattle("Slimes", "Strike", "Strike");
+            var (front, back) = (Front, Back);
+            var strike = HandCards.First(c => c.Card.name == "Strike");
+            Pointer.Press(strike.gameObject);
+            Play.Frames(2);
+            Assert.Equal("Deals 3 damage. Front enemy: 4.", Play.Find("PopUp Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Pointer.DragTo(front.gameObject);
+            Play.Frames(3);
+            Assert.Equal(4, front.unitView.IncomingDamage);
+            NextRollBetween(5, 100);
+            Pointer.Release();
+            Until(() => !CardController.UsingCard);
+            Play.Frames(2);
+            Assert.Equal(4, front.unitView.HP);
+            PlayCard("Strike", back.gameObject, () => NextRollBetween(5, 100));
+            Play.Frames(2);
+            Assert.Equal(5, back.unitView.HP);
+            Assert.Equal(1, Player.actionPoints);
+            Assert.Equal(2, DeckController.i.DiscardPile.Count(c => c.name == "Strike"));
+        }
+
+        [Fact]
+        public void ACritDoublesTheDamage()
+        {
+            NewBattle("Slimes", "Strike");
+            var back = Back;
+            PlayCard("Strike", back.gameObject, () => NextRollBetween(0.01f, 5));
+            Play.Frames(2);
+            Assert.Equal(2, back.unitView.HP);
+        }
+
+        [Fact]
+        public void ActionPointsAreSpentAndACardWithoutOneIsRefused()
+        {
+            NewBattle("Slimes", "Guard", "Guard", "Guard", "Guard");
+            for (int i = 0; i < 3; i++) PlayCard("Guard", Player.gameObject);
+            Assert.Equal(0, Player.actionPoints);
+            Assert.Equal(9, Player.unitView.BLOCK);
+            PlayCard("Guard", Player.gameObject);
+            Assert.Single(HandCards, c => c.Card.name == "Guard");
+            Assert.Equal(9, Player.unitView.BLOCK);
+            Assert.True(Player.actionPointsAnimator.GetCurrentAnimatorStateInfo(1).IsName("MissingAction"));
+        }
+
+        [Fact]
+        public void AMoveableCardReleasedBelowTheBattleAreaIsNotPlayed()
+        {
+            NewBattle("Slimes", "Guard");
+            var guard = HandCards.First(c => c.Card.name == "Guard");
+            Pointer.Press(guard.gameObject);
+            Play.Frames(2);
+            Pointer.DragTo(HandCards.Last(c => c != guard).gameObject);
+            Play.Frames(2);
+            Pointer.Release();
+            Play.Frames(5);
+            Assert.Contains(guard, HandCards);
+            Assert.Equal(3, Player.actionPoints);
+            Assert.Equal(0, Player.unitView.BLOCK);
+        }
+
+        [Fact]
+        public void EnemiesAttackThroughTheBlockOneAfterAnother()
+        {
+            NewBattle("Slimes", "Guard");
+            PlayCard("Guard", Player.gameObject);
+            Assert.Equal(3, Player.unitView.BLOCK);
+            Play.Click("End Turn");
+            Until(() => BattleController.i.battleState == GameState.EnemyTurn);
+            Until(() => BattleController.i.battleState == GameState.PlayerTurn && BattleController.i.endTurnButton.interactable, 20);
+            Assert.Equal(29, Player.unitView.HP);
+            Assert.Equal(0, Player.unitView.BLOCK);
+            Assert.Equal(2, HandCards.Count);
+            Assert.Equal(3, Player.actionPoints);
+        }
+
+        [Fact]
+        public void BatsAttackMultipleTimes()
+        {
+            NewBattle("Bats");
+            Assert.Equal("1x3", BattleController.i.Enemies.First(e => e.enemyModel.name == "Bat").DamageTMP.text);
+            Play.Click("End Turn");
+            Until(() => BattleController.i.battleState == GameState.EnemyTurn);
+            Until(() => BattleController.i.battleState == GameState.PlayerTurn, 20);
+            Assert.Equal(30 - 3 - 2, Player.unitView.HP);
         }
     }
 }

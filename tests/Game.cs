@@ -94,13 +94,14 @@ namespace Tests
         protected static PlayerObject Player => GameController.GetPlayerObject;
 
         /// <summary>Presses the first card of that name in the hand, drags it onto the target and releases it.</summary>
-        protected static void PlayCard(string name, GameObject target)
+        protected static void PlayCard(string name, GameObject target, Action beforeRelease = null)
         {
             var card = HandCards.First(c => c.Card.name == name);
             Pointer.Press(card.gameObject);
             Play.Frames(2);
             Pointer.DragTo(target);
             Play.Frames(3);
+            beforeRelease?.Invoke();
             Pointer.Release();
             Play.Frames(2);
             Until(() => !CardController.UsingCard);
