@@ -94,11 +94,12 @@ namespace Host
                 c.actionPointObjectToHide = Ui("Action Point Area", card, -12, 18, 8, 8).gameObject;
                 c.actionPointObject = Image("Action Point", c.actionPointObjectToHide.transform, 0, 0, 8, 8);
                 c.movementDuration = 0.2f;
+                c.rectTransform = card;
             });
             var cell = Ui("CardCell", null, 0, 0, 120, 16);
             cell.Add<CardCellView>(c => c.Set(new
             {
-                countTMP = Text("Count", cell, 50, 0), countOutlineTMP = Text("Count Outline", cell, 50, 0), cardNameTMP = Text("Card Name", cell, 0, 0),
+                rectTransform = cell, countTMP = Text("Count", cell, 50, 0), countOutlineTMP = Text("Count Outline", cell, 50, 0), cardNameTMP = Text("Card Name", cell, 0, 0),
                 artwork = Image("Artwork", cell, -50, 0), bgRight = Image("Background Right", cell, 50, 0), outline = cell.Add<Outline>(),
                 colors = new[] { Color.red, Color.blue, Color.green, Color.yellow, Color.gray }
             }));
@@ -329,7 +330,7 @@ namespace Host
                     artworkObject = Image("Item Artwork", slot, 0, 0, 20, 20), activeSlotTypeObject = Image("Slot Type", slot, 8, 8, 8, 8),
                     inactiveSlotTypeObject = Image("Empty Slot Type", slot, 0, 0, 12, 12), highlightActiveSlotTypeObject = Image("Slot Highlight", slot, 8, 8, 8, 8),
                     HighlightBG = Image("Highlight", slot, 0, 0, 26, 26).gameObject, normalColorSlotType = Color.white, highlightColorSlotType = Color.yellow,
-                    IsInventory = inventory, IsReward = reward, Moveable = !reward
+                    IsInventory = inventory, IsReward = reward, Moveable = !reward, rectTransform = slot
                 });
                 if (reward) s.ConfirmButton = Button("Confirm", slot, 0, -20, confirm).gameObject;
                 s.ConfirmButton?.SetActive(false);
@@ -339,7 +340,7 @@ namespace Host
         static ItemComboObject Combo(string name, Transform parent, float x)
         {
             var combo = Ui(name, parent, x, 0, 90, 16, false);
-            return combo.Add<ItemComboObject>(c => { c.nameTMP = Text("Combo Name", combo, 0, 4); c.statusBonusTMP = Text("Combo Bonus", combo, 0, -4); });
+            return combo.Add<ItemComboObject>(c => { c.rectTransform = combo; c.nameTMP = Text("Combo Name", combo, 0, 4); c.statusBonusTMP = Text("Combo Bonus", combo, 0, -4); });
         }
 
         static void EndScreen(RectTransform screen, GameController gc)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Cards;
+using Assets.Scripts.Items;
 using Assets.Scripts.TitleScreen;
 using Assets.Scripts.UI;
 using TMPro;
@@ -75,6 +76,9 @@ namespace Host
             var cards = shown.Where(g => g.name == "Card(Clone)").ToList();
             if (cards.Count > 0)
                 o.WriteLine("cards: " + string.Join(", ", cards.Select((g, i) => $"Card(Clone)#{i + 1} {g.GetComponent<CardObject>().Card?.NameEUA}")));
+            var items = shown.Select(g => g.GetComponent<ItemSlotObject>()).Where(i => i != null && i.itemSlot.itemModel != null).ToList();
+            if (items.Count > 0)
+                o.WriteLine("items: " + string.Join(", ", items.Select(i => $"{i.name} {i.itemSlot.itemModel.NameEUA}")));
             return o.ToString();
         }
 

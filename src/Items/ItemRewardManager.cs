@@ -92,8 +92,8 @@ namespace Assets.Scripts.Items
             // A reroll locks the button for that floor and the next two. For example, a reroll at
             // room 3 blocks rooms 3 to 5, since 3 >= 5 - 2, and room 6 is free again. Boss nodes
             // never offer a reroll.
-            if (lastReroll == Mathf.FloorToInt(GameController.GetPlayer.Room) ||
-                lastReroll >= Mathf.FloorToInt(GameController.GetPlayer.Room) - 2
+            if (lastReroll > -1 && (lastReroll == Mathf.FloorToInt(GameController.GetPlayer.Room) ||
+                lastReroll >= Mathf.FloorToInt(GameController.GetPlayer.Room) - 2)
                 || MapObject.i.ActiveNode.bigNode) rerolled = true;
 
             rerollBtn.SetActive(!rerolled);
