@@ -68,7 +68,7 @@ namespace Host
             var screen = ScreensController.i != null ? ScreensController.i.activeScreen : TitleScreensController.i != null ? TitleScreensController.i.activeScreen : "";
             o.WriteLine($"screen: {(string.IsNullOrEmpty(screen) ? "none" : screen)}");
             var shown = Engine.SceneObjects().Where(Shown).ToList();
-            o.WriteLine("buttons: " + string.Join(", ", shown.Select(g => g.GetComponent<Button>()).Where(b => b != null && b.enabled)
+            o.WriteLine("buttons: " + string.Join(", ", shown.Select(g => g.GetComponent<Button>()).Where(b => b != null && b.enabled && b.GetComponent<Graphic>().enabled)
                 .Select(b => b.name + (b.interactable ? "" : " (not interactable)"))));
             o.WriteLine("texts:");
             foreach (var t in shown.Select(g => g.GetComponent<TextMeshProUGUI>()).Where(t => t != null && t.text != ""))
