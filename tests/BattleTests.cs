@@ -54,6 +54,8 @@ namespace Tests
             Assert.True(Assets.Scripts.BattleArea.PropsArea.Moving);
             Play.Frames(2);
             Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+            Until(() => BattleController.i.battleState == GameState.PlayerTurn);
+            Assert.False(Play.Click("End Turn"));
             Until(() => BattleController.i.endTurnButton.interactable);
             Assert.Equal("Battle LOOP", AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name);
             Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));

@@ -121,6 +121,8 @@ namespace Tests
             PlayerInventory.AddItemToBag(Item("Tower Shield"));
             Play.Click("Inventory Button");
             Play.Frames(2);
+            Drag("Bag Slot 6", "Equip Slot 2");
+            Assert.Null(Inventory.EquipedItems[1].itemModel);
             Drag("Bag Slot 1", "Equip Slot 2");
             Assert.Equal("Tower Shield", Inventory.EquipedItems[1].itemModel.name);
             Assert.Empty(Inventory.InBag);
