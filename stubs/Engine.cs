@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<Behaviour> pendingStart = new List<Behaviour>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly MainThreadContext context = new MainThreadContext();
+        static MainThreadContext context = new MainThreadContext();
         static readonly Stopwatch clock = Stopwatch.StartNew();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static string sceneToLoad;
@@ -30,12 +30,13 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
         internal static void RequestScene(string name) => sceneToLoad = name;
 
-        /// <summary>Destroys every object and forgets pending work, for a fresh start.</summary>
+        /// <summary>Destroys every object and forgets pending work (continuations of the old run never run), for a fresh start.</summary>
         public static void Reset()
         {
             foreach (var r in roots.ToList()) DestroyNow(r.gameObject);
             roots.Clear(); pendingStart.Clear(); toDestroy.Clear(); sceneToLoad = null;
-            DG.Tweening.Tweens.Clear(); Physics2D.Clear(); context.Clear();
+            DG.Tweening.Tweens.Clear(); Physics2D.Clear();
+            context = new MainThreadContext();
             Pointer.Reset(); Time.Reset();
         }
 
@@ -108,7 +109,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
-        internal static void Post(Action action) => context.Post(_ => action(), null);
 
         // Hierarchy
         internal static void AddRoot(GameObject g) { if (!roots.Contains(g.transform)) roots.Add(g.transform); }
@@ -213,7 +213,6 @@ namespace UnityEngine
         public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
         public override void Send(SendOrPostCallback d, object state) => d(state);
         public override SynchronizationContext CreateCopy() => this;
-        public void Clear() { while (queue.TryDequeue(out _)) { } }
         public void RunPending()
         {
             int count = queue.Count;

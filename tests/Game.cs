@@ -96,7 +96,8 @@ namespace Tests
         /// <summary>Presses the first card of that name in the hand, drags it onto the target and releases it.</summary>
         protected static void PlayCard(string name, GameObject target, Action beforeRelease = null)
         {
-            var card = HandCards.First(c => c.Card.name == name);
+            var card = HandCards.FirstOrDefault(c => c.Card.name == name);
+            Assert.True(card != null, $"no {name} in the hand: {string.Join(", ", HandCards.Select(c => c.Card.name))}; draw pile {string.Join(", ", DeckController.i.DrawPile.Select(c => c.name))}");
             Pointer.Press(card.gameObject);
             Play.Frames(2);
             Pointer.DragTo(target);

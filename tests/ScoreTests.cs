@@ -67,7 +67,7 @@ namespace Tests
         {
             NewGame();
             GameController.GetPlayer.Room = 5;
-            StartBattle();
+            StartBattle("Brutes");
             int kills = BattleController.i.Enemies.Count;
             BattleController.i.DealDamageToAllEnemies(99);
             Until(() => ScreensController.i.activeScreen == "victory", 20);
