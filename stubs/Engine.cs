@@ -49,6 +49,7 @@ namespace UnityEngine
             try { scenes[name](); }
             finally { Holding = false; }
             foreach (var r in roots.ToList()) WakeTree(r.gameObject);
+            DestroyPending();
         }
 
         /// <summary>Makes the calling thread the game's main thread.</summary>
@@ -78,13 +79,18 @@ namespace UnityEngine
             DG.Tweening.Tweens.Step(Time.deltaTime);
             SendAll("LateUpdate");
             Pointer.EndFrame();
+            DestroyPending();
+            if (sceneToLoad != null) { var n = sceneToLoad; sceneToLoad = null; LoadScene(n); }
+        }
+
+        static void DestroyPending()
+        {
             while (toDestroy.Count > 0)
             {
                 var list = toDestroy.ToList();
                 toDestroy.Clear();
                 foreach (var o in list) DestroyNow(o);
             }
-            if (sceneToLoad != null) { var n = sceneToLoad; sceneToLoad = null; LoadScene(n); }
         }
 
         static void SendAll(string message)
