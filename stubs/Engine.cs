@@ -409,13 +409,6 @@ namespace UnityEngine
             return new Vector3(p.x, p.y, 0);
         }
 
-        static T Handler<T>(GameObject g) where T : class
-        {
-            for (var t = g.transform; t != null; t = t.parent)
-                if (t.GetComponent<T>() is T h) return h;
-            return null;
-        }
-
         public static void Press(GameObject target)
         {
             Engine.Use();
@@ -423,7 +416,7 @@ namespace UnityEngine
             down = pressedThisFrame = true;
             dragged = false;
             pressed = target;
-            Handler<IPointerDownHandler>(target)?.OnPointerDown(new PointerEventData { position = position });
+            target.transform.GetComponentInParent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData { position = position });
         }
 
         public static void DragTo(GameObject target)
@@ -433,7 +426,7 @@ namespace UnityEngine
             var delta = new Vector2(to.x - position.x, to.y - position.y);
             position = to;
             dragged = true;
-            if (down && pressed != null) Handler<IDragHandler>(pressed)?.OnDrag(new PointerEventData { position = to, delta = delta });
+            if (down && pressed != null) pressed.transform.GetComponentInParent<IDragHandler>()?.OnDrag(new PointerEventData { position = to, delta = delta });
         }
 
         public static void Release()
@@ -443,7 +436,7 @@ namespace UnityEngine
             if (pressed == null) return;
             var from = pressed;
             pressed = null;
-            Handler<IPointerUpHandler>(from)?.OnPointerUp(new PointerEventData { position = position });
+            from.transform.GetComponentInParent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData { position = position });
             if (!dragged) return;
             var world = Camera.main.ScreenToWorldPoint(position);
             var target = Engine.SceneObjects().LastOrDefault(g => g.activeInHierarchy && g.GetComponent<IDropHandler>() != null

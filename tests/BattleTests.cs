@@ -57,7 +57,7 @@ namespace Tests
             Until(() => BattleController.i.battleState == GameState.PlayerTurn);
             Assert.False(Play.Click("End Turn"));
             Until(() => BattleController.i.endTurnButton.interactable);
-            Assert.Equal("Battle LOOP", AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name);
+            Assert.Equal("Battle LOOP", Music);
             Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
             var row = BattleController.i.Enemies.Select(e => e.transform.position).ToList();
             Assert.True(row.Zip(row.Skip(1), (a, b) => a.x > b.x && a.y == b.y).All(x => x));

@@ -165,7 +165,7 @@ namespace Tests
         public void TheMotherSlimeSplitsOnDeathPassingItsBonuses()
         {
             BattleInRoom(4, "Mother Slime", new string[0]);
-            Assert.Equal("Boss LOOP", AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name);
+            Assert.Equal("Boss LOOP", Music);
             EndTurnAndWait();
             var mother = Enemy("Mother Slime");
             Assert.Equal(1, mother.unitView.BonusATA);

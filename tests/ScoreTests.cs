@@ -59,7 +59,7 @@ namespace Tests
             Assert.Equal("1/6", Text("Room Reached"));
             Assert.False(PlayerController.HasSave());
             Assert.Equal(240, ScoreManager.GetHighscore());
-            Assert.Equal("Game over LOOP", AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name);
+            Assert.Equal("Game over LOOP", Music);
         }
 
         [Fact]
@@ -78,7 +78,7 @@ namespace Tests
             Assert.Equal("Difficulty 1 unlocked!", Text("Unlock"));
             Assert.Equal("6/6", Text("Room Reached"));
             Assert.True(Assert.Single(ScoreManager.GetAllWinsScores()).win);
-            Until(() => AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name == "Victory LOOP", 5);
+            Until(() => Music == "Victory LOOP", 5);
             Play.Click("Title");
             Play.Frames(3);
             Play.Click("Touch");

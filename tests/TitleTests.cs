@@ -14,13 +14,11 @@ namespace Tests
 {
     public class TitleTests : Game
     {
-        static string BgmClip => AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name;
-
         [Fact]
         public void TitleOpensOnTouchToContinueWithTheTitleMusicAndHidesMissingSaves()
         {
             Assert.Equal("touch to continue", TitleScreensController.i.activeScreen);
-            Assert.Equal("Title LOOP", BgmClip);
+            Assert.Equal("Title LOOP", Music);
             Play.Click("Touch");
             Play.Frames(2);
             Assert.Equal("main menu", TitleScreensController.i.activeScreen);
