@@ -23,6 +23,7 @@ namespace Tests
             Until(() => BattleController.i.battleState == GameState.PreStart, 20);
             Assert.Equal(0.5f, GameController.GetPlayer.Room);
             Assert.Equal(2, GameController.GetPlayer.MonsterDefeated);
+            Assert.Empty(HandCards);
             Assert.Equal(0.5f, PlayerController.LoadPlayerData().Room);
             Assert.Equal("prebattle screen", ScreensController.i.activeScreen);
             Assert.Equal(0, Debug.Errors);
@@ -108,13 +109,43 @@ namespace Tests
         }
 
         [Fact]
-        public void ACritDoublesTheDamage()
+        public void ACritDoublesTheDamageAndTheLowestRollKillsAtOnce()
         {
-            NewBattle("Slimes", "Strike");
-            var back = Back;
+            NewBattle("Slimes", "Strike", "Strike");
+            var (front, back) = (Front, Back);
             PlayCard("Strike", back.gameObject, () => NextRollBetween(0.01f, 5));
             Play.Frames(2);
             Assert.Equal(2, back.unitView.HP);
+            PlayCard("Strike", front.gameObject, () => NextRollBetween(0, 0.01f));
+            Until(() => front == null);
+        }
+
+        [Fact]
+        public void EachIdealTargetRuleAddsItsBonus()
+        {
+            NewBattle("Bats", "Finisher", "Heavy Blow", "Backstab");
+            var (bat, slime) = (Enemies.First(e => e.enemyModel.name == "Bat"), Enemies.First(e => e.enemyModel.name == "Slime"));
+            PlayCard("Finisher", bat.gameObject, () => NextRollBetween(5, 100));
+            Until(() => bat == null);
+            PlayCard("Heavy Blow", slime.gameObject, () => NextRollBetween(5, 100));
+            Play.Frames(2);
+            Assert.Equal(8 - 4 - 2, slime.unitView.HP);
+            PlayCard("Backstab", slime.gameObject, () => NextRollBetween(5, 100));
+            Until(() => BattleController.i.battleState == GameState.WinBattle);
+        }
+
+        [Fact]
+        public void FlurryHitsOnceMoreForEachEarlierAttack()
+        {
+            NewGame();
+            GameController.GetPlayer.status.Add(Assets.Scripts.Unit.UnitStatusDatabase.GetElementByName("ACTIONPOINT"));
+            StartBattle("Slimes", "Strike", "Strike", "Flurry");
+            var (front, back) = (Front, Back);
+            PlayCard("Strike", back.gameObject, () => NextRollBetween(5, 100));
+            PlayCard("Strike", back.gameObject, () => NextRollBetween(5, 100));
+            PlayCard("Flurry", front.gameObject, () => NextRollBetween(5, 100));
+            Play.Frames(2);
+            Assert.Equal(8 - 2, front.unitView.HP);
         }
 
         [Fact]

@@ -140,6 +140,7 @@ namespace Tests
         {
             BattleInRoom(2, "Hatchery", new string[0], "Strike");
             var egg = Enemy("Egg");
+            Assert.True(egg.noneIntentObject.activeSelf);
             PlayCard("Strike", egg.gameObject, () => Random.InitState(3));
             Assert.Equal(GameState.PlayerTurn, BattleController.i.battleState);
             int hp = egg.unitView.HP;

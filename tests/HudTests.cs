@@ -50,6 +50,7 @@ namespace Tests
             Assert.Equal(1, Player.unitView.IncomingDamage);
             Play.Click("End Turn");
             Until(() => Player.unitView.HP < 30, 20);
+            Until(() => Enemies.All(e => e.unitView.HP == 8 - 2 * 2), 5);
             Play.Frames(1);
             Assert.NotEqual(camera, Camera.main.transform.position);
             Assert.Contains(Engine.SceneObjects(), g => g.name == "DamagePopUp(Clone)");

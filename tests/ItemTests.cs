@@ -36,6 +36,7 @@ namespace Tests
             Assert.Equal("CHOOSE YOUR FIRST ITEM", Play.Find("Reward Title").GetComponent<TMPro.TextMeshProUGUI>().text);
             var offered = Offer[1];
             Play.Press("Reward Slot 2");
+            Assert.Equal(offered.NameEUA, Play.Find("PopUp Name").GetComponent<TMPro.TextMeshProUGUI>().text);
             Play.Release();
             Play.Click("Confirm");
             Play.Frames(2);
