@@ -62,7 +62,6 @@ namespace UnityEngine
         bool playing;
         float startedAt;
         public void Play() { playing = true; startedAt = Time.time; }
-        public void Stop() => playing = false;
         public bool isPlaying => playing && clip != null && (loop || Time.time - startedAt < clip.length);
     }
 
@@ -77,9 +76,8 @@ namespace UnityEngine
         internal string name;
         public float normalizedTime, length;
         public bool IsName(string stateName) => name == stateName;
-        public int shortNameHash => Animator.StringToHash(name ?? "");
     }
-    public struct AnimatorClipInfo { public AnimationClip clip; public float weight; }
+    public struct AnimatorClipInfo { public AnimationClip clip; }
 
     public class Animator : Behaviour
     {
@@ -133,7 +131,7 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             var s = Current(layerIndex);
-            return s.clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = s.clip, weight = 1 } };
+            return s.clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = s.clip } };
         }
     }
 
@@ -154,10 +152,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.GetComponent<Rigidbody2D>();
     }
 
     /// <summary>Moves rigidbodies and reports box overlaps that start and end, once a frame.</summary>
@@ -190,7 +186,7 @@ namespace UnityEngine
         static void Notify(Collider2D self, Collider2D other, string message)
         {
             if (self.destroyed || !self.gameObject.activeInHierarchy) return;
-            var collision = new Collision2D { collider = other, otherCollider = self };
+            var collision = new Collision2D { collider = other };
             foreach (var b in self.gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, message, collision);
         }
     }

@@ -341,17 +341,13 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static int frameCount { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
         internal static void Advance(float real)
         {
-            unscaledDeltaTime = real;
             deltaTime = real * timeScale;
             time += deltaTime;
-            frameCount++;
         }
         internal static void Reset() { timeScale = 1; }
     }

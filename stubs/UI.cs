@@ -81,7 +81,7 @@ namespace UnityEngine.UI
             content.anchoredPosition += new Vector2(horizontal ? d.x : 0, vertical ? d.y : 0);
         }
     }
-    public class Shadow : MonoBehaviour { public Color effectColor = Color.black; }
+    public class Shadow : MonoBehaviour { public Color effectColor = new Color(0, 0, 0, 1); }
     public class Outline : Shadow { }
     public class LayoutElement : MonoBehaviour { }
     public class RectOffset { public int left, right, top, bottom; }

@@ -92,7 +92,7 @@ namespace Tests
             var strike = HandCards.First(c => c.Card.name == "Strike");
             Pointer.Press(strike.gameObject);
             Play.Frames(2);
-            Assert.Equal("Deals 3 damage. Front enemy: 4.", Play.Find("PopUp Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Deals 3 damage. Front enemy: 4.", Text("PopUp Text"));
             Pointer.DragTo(front.gameObject);
             Play.Frames(3);
             Assert.Equal(4, front.unitView.IncomingDamage);

@@ -92,6 +92,7 @@ namespace Tests
             .Select(i => GameController.GetHandController.Hand.transform.GetChild(i).GetComponent<CardObject>()).Where(c => c != null).ToList();
         protected static List<EnemyObject> Enemies => BattleController.i.Enemies.Where(e => e != null && e.unitView.HP > 0).ToList();
         protected static PlayerObject Player => GameController.GetPlayerObject;
+        protected static string Text(string name) => Play.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
         protected static string Music => AudioManager.instance.GetComponentInChildren<AudioSource>().clip.name;
 
         /// <summary>Presses the first card of that name in the hand, drags it onto the target and releases it.</summary>

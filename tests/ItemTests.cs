@@ -33,10 +33,10 @@ namespace Tests
             NewGame();
             Play.Click("Reward");
             Play.Frames(2);
-            Assert.Equal("CHOOSE YOUR FIRST ITEM", Play.Find("Reward Title").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("CHOOSE YOUR FIRST ITEM", Text("Reward Title"));
             var offered = Offer[1];
             Play.Press("Reward Slot 2");
-            Assert.Equal(offered.NameEUA, Play.Find("PopUp Name").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal(offered.NameEUA, Text("PopUp Name"));
             Play.Release();
             Play.Click("Confirm");
             Play.Frames(2);
@@ -128,17 +128,17 @@ namespace Tests
             Assert.Equal("Tower Shield", Inventory.EquipedItems[1].itemModel.name);
             Assert.Empty(Inventory.InBag);
             Assert.Contains(GameController.GetPlayer.status, s => s.Name == "KEEPBLOCK");
-            Assert.Equal("35/35", Play.Find("Total HP").GetComponent<TMPro.TextMeshProUGUI>().text);
-            Assert.Equal("5", Play.Find("Total DEF").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("35/35", Text("Total HP"));
+            Assert.Equal("5", Text("Total DEF"));
             Drag("Equip Slot 2", "Equip Slot 3");
             Assert.Equal(new[] { "Short Sword", null, "Tower Shield" }, Inventory.EquipedItems.Select(s => s.itemModel?.name));
             Drag("Equip Slot 1", "Bag Slot 1");
             Assert.Equal("Short Sword", Assert.Single(Inventory.InBag).itemModel.name);
             Assert.DoesNotContain(GameController.GetPlayer.Deck, c => c.name == "Flurry");
-            Assert.Equal("2", Play.Find("Total ATA").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("2", Text("Total ATA"));
             Drag("Equip Slot 3", "Bag Slot 2");
             Assert.DoesNotContain(GameController.GetPlayer.status, s => s.Name == "KEEPBLOCK");
-            Assert.Equal("30/30", Play.Find("Total HP").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("30/30", Text("Total HP"));
         }
 
         [Fact]
@@ -152,12 +152,12 @@ namespace Tests
             Drag("Bag Slot 1", "Equip Slot 3");
             Play.Frames(2);
             Assert.Equal("Twin Swords", Assert.Single(Inventory.itemCombos).name);
-            Assert.Equal("Twin Swords", Play.Find("Combo Name").GetComponent<TMPro.TextMeshProUGUI>().text);
-            Assert.Equal("1<sprite name=ATA>  5<sprite name=HP>  ", Play.Find("Combo Bonus").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Twin Swords", Text("Combo Name"));
+            Assert.Equal("1<sprite name=ATA>  5<sprite name=HP>  ", Text("Combo Bonus"));
             Assert.Contains(GameController.GetPlayer.Deck, c => c.name == "Whirlwind");
             Assert.Contains(GameController.GetPlayer.status, s => s.Name == "INIDRAW");
-            Assert.Equal("35/35", Play.Find("Total HP").GetComponent<TMPro.TextMeshProUGUI>().text);
-            Assert.Equal("5", Play.Find("Total ATA").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("35/35", Text("Total HP"));
+            Assert.Equal("5", Text("Total ATA"));
             Drag("Equip Slot 1", "Bag Slot 1");
             Play.Frames(2);
             Assert.Empty(Inventory.itemCombos);
@@ -172,7 +172,7 @@ namespace Tests
             Play.Click("Inventory Button");
             Play.Frames(2);
             Drag("Bag Slot 1", "Equip Slot 3");
-            Assert.Equal("6", Play.Find("Total ATA").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("6", Text("Total ATA"));
             Assert.Equal(Color.yellow, Play.Find("Total ATA").GetComponent<TMPro.TextMeshProUGUI>().color);
             Play.Click("Screen BG");
             StartBattle();

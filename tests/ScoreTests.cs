@@ -15,8 +15,6 @@ namespace Tests
 {
     public class ScoreTests : Game
     {
-        static string Text(string name) => Play.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
-
         [Fact]
         public void DeckViewsShowOneCellPerCardWithItsCount()
         {

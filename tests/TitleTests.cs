@@ -61,7 +61,7 @@ namespace Tests
             Assert.Equal("newgame options", TitleScreensController.i.activeScreen);
             Assert.Equal(1, PlayerManager.instance.dificultLevel);
             Assert.False(Play.Click("Dificult Right"));
-            Assert.Equal("Hard: tougher enemies and a curse.", Play.Find("Dificult Description").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Hard: tougher enemies and a curse.", Text("Dificult Description"));
             Play.Click("Dificult Left");
             Play.Frames(2);
             Assert.Equal(0, PlayerManager.instance.dificultLevel);
@@ -69,8 +69,8 @@ namespace Tests
             Play.Click("Dificult Right");
             Play.Click("Class Left");
             Play.Frames(2);
-            Assert.Equal("Ladino", Play.Find("Class Name").GetComponent<TMPro.TextMeshProUGUI>().text);
-            Assert.Equal("24", Play.Find("Class HP").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Ladino", Text("Class Name"));
+            Assert.Equal("24", Text("Class HP"));
             Play.Click("Class Right");
             Play.Click("Class Right");
             Play.Frames(2);
@@ -94,7 +94,6 @@ namespace Tests
             Play.Click("Touch");
             Play.Click("Statistics");
             Play.Frames(2);
-            string Text(string name) => Play.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
             Assert.Equal(new[] { "2", "900", "1", "1", "00:12:00", "00:12:00", "00:15:00" },
                 new[] { "Games Played", "Highscore", "Victories", "Defeats", "Longest Run", "Fastest Run", "Total Time" }.Select(Text));
             Play.Click("Back");
@@ -108,7 +107,7 @@ namespace Tests
             Play.Click("Language");
             Play.Click("Mute");
             Play.Frames(3);
-            Assert.Equal("PORTUGUÊS", Play.Find("Language Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("PORTUGUÊS", Text("Language Text"));
             Assert.Equal("Logo PT", Play.Find("Logo").GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.True(AudioManager.instance.GetComponentInChildren<AudioSource>().mute);
             Assert.Equal("Sound Off", Play.Find("Mute").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -121,7 +120,7 @@ namespace Tests
             Assert.False(PlayerSettingsController.playerSettings.cameraZoom);
             Play.Click("Touch");
             Play.Frames(2);
-            Assert.Equal("PORTUGUÊS", Play.Find("Language Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("PORTUGUÊS", Text("Language Text"));
         }
 
         [Fact]
