@@ -53,12 +53,7 @@ namespace Tests
         [Fact]
         public void NewGameOptionsBoundTheDifficultyAndStartTheChosenClass()
         {
-            ScoreManager.SaveData(new ScoreData(900, 0, 6, TimeSpan.FromMinutes(12), true, DateTime.Now));
-            Restart();
-            Play.Click("Touch");
-            Play.Click("New Game");
-            Play.Frames(2);
-            Assert.Equal("newgame options", TitleScreensController.i.activeScreen);
+            OpenNewGameOptions(new ScoreData(900, 0, 6, TimeSpan.FromMinutes(12), true, DateTime.Now));
             Assert.Equal(1, PlayerManager.instance.dificultLevel);
             Assert.False(Play.Click("Dificult Right"));
             Assert.Equal("Hard: tougher enemies and a curse.", Text("Dificult Description"));
@@ -83,6 +78,25 @@ namespace Tests
             Assert.Equal(new[] { "DRAWPTURN" }, player.status.Select(s => s.Name));
             Assert.Equal("Wooden Shield", Assert.Single(player.Inventory.InBag).itemModel.name);
             Assert.Equal(6, player.maxATAStats);
+        }
+
+        [Fact]
+        public void NewGameOptionsAfterOnlyADefeatStayAtTheFirstDifficulty()
+        {
+            OpenNewGameOptions(new ScoreData(300, 0, 2, TimeSpan.FromMinutes(3), false, DateTime.Now));
+            Assert.Equal("0", Text("Dificult"));
+            Assert.False(Play.Click("Dificult Right"));
+            Assert.Equal(0, Debug.Errors);
+        }
+
+        void OpenNewGameOptions(ScoreData score)
+        {
+            ScoreManager.SaveData(score);
+            Restart();
+            Play.Click("Touch");
+            Play.Click("New Game");
+            Play.Frames(2);
+            Assert.Equal("newgame options", TitleScreensController.i.activeScreen);
         }
 
         [Fact]

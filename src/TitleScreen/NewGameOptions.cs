@@ -30,9 +30,9 @@ namespace Assets.Scripts.TitleScreen
             if (ScoreManager.HasSave())
             {
                 ScoreManager.LoadData();
-                // The highest difficulty already won plus one is unlocked, then limited to the
-                // maximum below.
-                maxUnlockedDificultLevel = ScoreManager.GetAllWinsScores().Max(p => p.difficult) + 1;
+                // The highest difficulty already won plus one is unlocked (0 with no win yet), then
+                // limited to the maximum below.
+                maxUnlockedDificultLevel = ScoreManager.GetAllWinsScores().Select(p => p.difficult + 1).DefaultIfEmpty(0).Max();
             }
             else
             {
