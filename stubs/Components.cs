@@ -122,6 +122,8 @@ namespace UnityEngine
             Play(stateName, layer, normalizedTimeOffset);
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) =>
             Play(stateHashName, layer, normalizedTimeOffset);
+        /// <summary>CrossFade switches at once here, so a layer is never between two states.</summary>
+        public bool IsInTransition(int layerIndex) => false;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

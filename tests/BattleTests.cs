@@ -19,7 +19,16 @@ namespace Tests
         public void WinningTheLastEnemyAdvancesHalfARoomAndReturnsToPreBattle()
         {
             NewBattle("Slimes", "Whirlwind", "Whirlwind", "Whirlwind");
-            for (int i = 0; i < 3 && Enemies.Count > 0; i++) PlayCard("Whirlwind", Player.gameObject);
+            for (int i = 0; i < 2; i++) PlayCard("Whirlwind", Player.gameObject, () => NextRollBetween(5, 100, 5, 100));
+            Pointer.Press(HandCards.First(c => c.Card.name == "Whirlwind").gameObject);
+            Play.Frames(2);
+            Pointer.DragTo(Player.gameObject);
+            Play.Frames(3);
+            Pointer.Release();
+            Until(() => Enemies.Count == 0);
+            Assert.Equal(GameState.PlayerTurn, BattleController.i.battleState);
+            Pointer.Press(HandCards.Last().gameObject);
+            Pointer.Release();
             Until(() => BattleController.i.battleState == GameState.PreStart, 20);
             Assert.Equal(0.5f, GameController.GetPlayer.Room);
             Assert.Equal(2, GameController.GetPlayer.MonsterDefeated);
@@ -29,14 +38,26 @@ namespace Tests
             Assert.Equal(0, Debug.Errors);
         }
 
-        /// <summary>Seeds the game's Random so that its next roll (a card's crit roll) is within the range.</summary>
-        static void NextRollBetween(float min, float max)
+        [Fact]
+        public void KillingTheLastEnemyWithTheLastCardInTheHandStillWins()
+        {
+            NewGame();
+            GameController.GetPlayer.status.Add(Assets.Scripts.Unit.UnitStatusDatabase.GetElementByName("ACTIONPOINT"));
+            StartBattle("Slimes", "Guard", "Whirlwind", "Whirlwind", "Whirlwind");
+            PlayCard("Guard", Player.gameObject);
+            for (int i = 0; i < 3; i++) PlayCard("Whirlwind", Player.gameObject, () => NextRollBetween(5, 100, 5, 100));
+            Until(() => BattleController.i.battleState == GameState.PreStart, 20);
+            Assert.Equal(0.5f, GameController.GetPlayer.Room);
+        }
+
+        /// <summary>Seeds the game's Random so that its next roll (a card's crit roll) is within the range, and the one after within the second.</summary>
+        static void NextRollBetween(float min, float max, float thenMin = -1, float thenMax = 100)
         {
             for (int seed = 1; ; seed++)
             {
                 UnityEngine.Random.InitState(seed);
-                float roll = UnityEngine.Random.Range(0f, 100f);
-                if (roll > min && roll <= max) { UnityEngine.Random.InitState(seed); return; }
+                float roll = UnityEngine.Random.Range(0f, 100f), then = UnityEngine.Random.Range(0f, 100f);
+                if (roll > min && roll <= max && then > thenMin && then <= thenMax) { UnityEngine.Random.InitState(seed); return; }
             }
         }
 
@@ -52,8 +73,13 @@ namespace Tests
             Assert.Equal(new[] { false, false, false, false, true, true }, nodes.Select(n => n.bigNode));
             Play.Click("Start");
             Assert.Equal(GameState.StartBattle, PlayerController.LoadPlayerData().currentState);
+            Assert.DoesNotContain(BattleController.i.Enemies, e => e.unitView.HP == 0);
             Assert.True(Assets.Scripts.BattleArea.PropsArea.Moving);
             Play.Frames(2);
+            var sky = Play.Find("Background 1").GetComponent<UnityEngine.UI.RawImage>();
+            float ScrollPerSecond(int fps) { Application.targetFrameRate = fps; var x = sky.uvRect.x; Play.Frames(1); return (sky.uvRect.x - x) / Time.deltaTime; }
+            Assert.Equal(ScrollPerSecond(60), ScrollPerSecond(20), 3);
+            Application.targetFrameRate = 60;
             Assert.True(Player.unitObject.unitAnimator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
             Until(() => BattleController.i.battleState == GameState.PlayerTurn);
             Assert.False(Play.Click("End Turn"));
@@ -82,6 +108,15 @@ namespace Tests
             Restart();
             NewBattle();
             Assert.False(Play.Find("Tutorial").transform.GetChild(0).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ACritOnOneTargetLeavesTheNextAtNormalDamage()
+        {
+            NewBattle("Slimes", "Whirlwind");
+            PlayCard("Whirlwind", Player.gameObject, () => NextRollBetween(0.01f, 5, 5, 100));
+            Play.Frames(2);
+            Assert.Equal(new[] { 8 - 6, 8 - 3 }, Enemies.Select(e => e.unitView.HP).OrderBy(hp => hp));
         }
 
         [Fact]

@@ -165,6 +165,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AComboNeedsEachCopyOfARequiredItem()
+        {
+            NewGame();
+            ItemCombosDatabase.GetElementByName("Twin Swords").requiredItems.Add(Item("Wooden Shield"));
+            PlayerInventory.AddItemToBag(Item("Wooden Shield"));
+            PlayerInventory.AddItemToBag(Item("Wooden Shield"));
+            Play.Click("Inventory Button");
+            Play.Frames(2);
+            Drag("Bag Slot 1", "Equip Slot 2");
+            Drag("Bag Slot 1", "Equip Slot 3");
+            Assert.Equal(3, Inventory.EquipedItems.Count(s => s.IsFull));
+            Assert.Empty(Inventory.itemCombos);
+        }
+
+        [Fact]
         public void AttackIsCappedByTheDifficultyAndTheInventoryIsLockedInBattle()
         {
             NewGame();

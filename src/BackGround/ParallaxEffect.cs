@@ -27,7 +27,7 @@ namespace Assets.Scripts.BackGround
             if (!active | !gameObject.activeInHierarchy)
                 return;
 
-            float x = ScrollFactor * PixelValue * velocity * Time.fixedDeltaTime;
+            float x = ScrollFactor * PixelValue * velocity * Time.deltaTime;
 
             if (img != null)
                 img.uvRect = new Rect(new Vector2(img.uvRect.x + x, img.uvRect.y), new Vector2(img.uvRect.width, img.uvRect.height));
@@ -39,7 +39,7 @@ namespace Assets.Scripts.BackGround
             if (!keepMoving | active)
                 return;
 
-            float x = ScrollFactor * PixelValue * continuousVelocity * Time.fixedDeltaTime;
+            float x = ScrollFactor * PixelValue * continuousVelocity * Time.deltaTime;
 
             if (img != null)
                 img.uvRect = new Rect(new Vector2(img.uvRect.x + x, img.uvRect.y), new Vector2(img.uvRect.width, img.uvRect.height));

@@ -8,9 +8,8 @@ namespace Assets.Scripts.BattleArea {
     public Vector3 mov = Vector3.one;
 
     private void LateUpdate() {
-      // Uses fixedDeltaTime inside LateUpdate, so the drift per frame is constant regardless of
-      // frame rate. The cloud moves by -mov, with the default of one unit per axis.
-      transform.position -= mov * Time.fixedDeltaTime;
+      // The cloud moves by -mov per second, with the default of one unit per axis.
+      transform.position -= mov * Time.deltaTime;
     }
   }
 }

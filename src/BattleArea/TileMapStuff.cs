@@ -61,7 +61,7 @@ namespace Assets.Scripts.BattleArea
         /// <summary>
         /// Setting this also sets moveToEndPosition to the same value.
         /// </summary>
-        public static bool MovingToEndPosition { get => i.moving; set { i.moving = i.moveToEndPosition = value; } }
+        public static bool MovingToEndPosition { get => i.moveToEndPosition; set { i.moving = i.moveToEndPosition = value; } }
         public static Vector3 StartPosition { get => i.startPosition; set => i.startPosition = value; }
         /// <summary>
         /// The first instance becomes i. Any later instance destroys its own GameObject.
@@ -89,11 +89,12 @@ namespace Assets.Scripts.BattleArea
             }
 
             // Clouds keep spawning while the scroll is stopped.
-            if (!moving){cloudTimer -= Time.fixedDeltaTime; return;}
-            // Example: ScrollFactor 0.5, PixelValue 0.01, velocity 160 and fixedDeltaTime 0.02
-            // give 0.016 units per frame.
-            var change = ScrollFactor * PixelValue * velocity * Time.fixedDeltaTime;
-            cloudTimer -= change - Time.fixedDeltaTime;
+            if (!moving){cloudTimer -= Time.deltaTime; return;}
+            // Example: ScrollFactor 0.5, PixelValue 0.01, velocity 160 and a 0.02 s frame give
+            // 0.016 units that frame. While scrolling, the cloud timer runs by the time and the
+            // distance.
+            var change = ScrollFactor * PixelValue * velocity * Time.deltaTime;
+            cloudTimer -= change + Time.deltaTime;
 
             environmentArea.position -= new Vector3(change, 0, 0);
             spawnArea.position -= new Vector3(change, 0, 0);

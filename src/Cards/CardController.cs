@@ -169,12 +169,12 @@ namespace Assets.Scripts.Cards {
             var doubleHealAmount = (hasDoubleHeal ? player.status.Where(p => p == UnitStatusDatabase.GetElementByName("DOUBLEHEAL")).Count() : 0) + 1;
             
             for (int i = 0; i < multipleTimes; i++) {
-                // Reset each pass so a crit in one pass doesn't double the base damage in the
-                // next.
-                var finalDamage = normalDamage + fixedDamage;
                 // aplica o dano nos inimigos
                 foreach(var item in _targets) {
                     if(item.HP > 0) {        
+                        // Reset for each target and pass so a crit or instant kill on one target
+                        // doesn't carry over to the next.
+                        var finalDamage = normalDamage + fixedDamage;
                         // One roll decides both outcomes: at or below suddenDeathChance it is an
                         // instant kill, otherwise at or below critChance it is a crit, so the
                         // instant kill only fires when it is also within crit range.
@@ -264,9 +264,7 @@ namespace Assets.Scripts.Cards {
             for (int i = 0; i < multipleTimes; i++) {
                 playerModelView.BLOCK += Mathf.FloorToInt(playerModelView.DEF * blockGain);
                 playerModelView.BLOCK += _card.BaseStats.FixedBlock;
-                // Ideal-target fixed block is added whether or not the target was ideal, unlike
-                // the other ideal stats.
-                playerModelView.BLOCK += _card.IdealTargetStats.FixedBlock;
+                playerModelView.BLOCK += idealTarget ? _card.IdealTargetStats.FixedBlock : 0;
                 // Applied after this pass's gains, so with BLOCK 10 and multiplier 0.5 the block
                 // becomes 15; repeats compound.
                 playerModelView.BLOCK += playerModelView.BLOCK * (idealTarget ? _card.IdealTargetStats.MultiplyCurrentBlock : _card.BaseStats.MultiplyCurrentBlock);
@@ -313,14 +311,13 @@ namespace Assets.Scripts.Cards {
             bool MultiplyByCardsPlayed = _card.BaseStats.MultiplyByCardsPlayed;
             bool MultiplyByAttacksPlayed = _card.BaseStats.MultiplyByAttacksPlayed;
             
-            // Unlike the other effects, multipliers add their full value, so ATA 3 gives 4 passes,
-            // and the count is never below 1.
+            // As in the other effects, ATA 3 gives 3 passes, and the count is never below 0.
             int multipleTimes = 1;
-            multipleTimes += MultiplyByATA ? playerModelView.ATA : 0;
-            multipleTimes += MultiplyByDEF ? playerModelView.DEF : 0;
-            multipleTimes += MultiplyByAttacksPlayed ? attackUsedInTurn : 0;
-            multipleTimes += MultiplyByCardsPlayed ? cardUsedInTurn : 0;
-            multipleTimes = Mathf.Max(1, multipleTimes);
+            multipleTimes += MultiplyByATA ? playerModelView.ATA - 1 : 0;
+            multipleTimes += MultiplyByDEF ? playerModelView.DEF - 1 : 0;
+            multipleTimes += MultiplyByAttacksPlayed ? attackUsedInTurn - 1 : 0;
+            multipleTimes += MultiplyByCardsPlayed ? cardUsedInTurn - 1 : 0;
+            multipleTimes = Mathf.Max(0, multipleTimes);
             
             for (int i = 0; i < multipleTimes; i++) {
                 playerModelView.GainHealth(hpGain * doubleHealAmount);

@@ -162,8 +162,8 @@ namespace Assets.Scripts.Cards {
 
     #region Gets que descobrem os ideal targets
     /// <summary>
-    /// Throws if no enemy is alive, because First() is used on an empty sequence. Ties resolve to
-    /// the first enemy in list order.
+    /// With no enemy alive every ideal target is null. Ties resolve to the first enemy in list
+    /// order.
     /// </summary>
     private void GetIdealTargets() {
       PlayerObject playerObject = GameController.GetPlayerObject;
@@ -171,16 +171,16 @@ namespace Assets.Scripts.Cards {
 
       //Detecta o menor na Fila de Ataque
 
-      UnitView Frontline = enemies.OrderBy(p => p.transform.position.x).Select(p => p.unitView).First();
+      UnitView Frontline = enemies.OrderBy(p => p.transform.position.x).Select(p => p.unitView).FirstOrDefault();
       //Detecta o maior na fila de Ataque.
 
-      UnitView LastLine = enemies.OrderByDescending(p => p.transform.position.x).Select(p => p.unitView).First();
+      UnitView LastLine = enemies.OrderByDescending(p => p.transform.position.x).Select(p => p.unitView).FirstOrDefault();
 
       //Detecta o maior da lista de enemies.
-      UnitView BiggestEnemie = enemies.OrderByDescending(p => p.unitView.MHP).Select(p => p.unitView).First();
+      UnitView BiggestEnemie = enemies.OrderByDescending(p => p.unitView.MHP).Select(p => p.unitView).FirstOrDefault();
       
       //Detecta o mais fraco da lista de enemies.
-      UnitView SmallestEnemie = enemies.OrderBy(p => p.unitView.HP).Select(p => p.unitView).First();
+      UnitView SmallestEnemie = enemies.OrderBy(p => p.unitView.HP).Select(p => p.unitView).FirstOrDefault();
 
 
       // For AnyEnemy, ALL and ALLEnemies the target is null, and targets not listed keep the

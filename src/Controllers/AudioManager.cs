@@ -83,11 +83,11 @@ namespace Assets.Scripts.Controllers
         /// <summary>
         /// Counts down a non-looping clip. When it ends, a Victory or Game over intro is swapped
         /// for its looping clip, and any other clip just stops. "Victory LOOP" is looping, so it
-        /// returns early here.
+        /// returns early here, as does a source with no clip yet.
         /// </summary>
         private void SeamlessLoop()
         {
-            if (BgmSource.loop)
+            if (BgmSource.loop || BgmSource.clip == null)
             {
                 return;
             }

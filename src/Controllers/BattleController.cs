@@ -187,9 +187,9 @@ namespace Assets.Scripts.Controllers
                 SpawnEnemy(enemies[i], i == 0 ? null : Enemies[i - 1]);
             }
 
-            // Starts at enemies.Count - 1, which is the last newly spawned enemy, and zeroes HP
-            // from there to the end of the list.
-            for (int i = enemies.Count - 1; i < Enemies.Count; i++)
+            // Zeroes HP of any enemy past the group's own, from enemies.Count to the end of the
+            // list.
+            for (int i = enemies.Count; i < Enemies.Count; i++)
             {
                 Enemies[i].unitView.HP = 0;
             }

@@ -11,9 +11,9 @@ namespace Assets.Scripts.Controllers {
         /// </summary>
         public static System.TimeSpan gameDuration => ( gameEndTime == default ? System.DateTime.Now : gameEndTime ) - gameStartTime;
         /// <summary>
-        /// Uses only the Hours component (0–23), so 1 day 2 h 3 m 4 s shows "02:03:04".
+        /// Counts whole hours, so 1 day 2 h 3 m 4 s shows "26:03:04".
         /// </summary>
-        public static string gameDurationString => gameDuration.Hours.ToString( "00" ) + ":" + gameDuration.Minutes.ToString( "00" ) + ":" + gameDuration.Seconds.ToString( "00" );
+        public static string gameDurationString => ( (int)gameDuration.TotalHours ).ToString( "00" ) + ":" + gameDuration.Minutes.ToString( "00" ) + ":" + gameDuration.Seconds.ToString( "00" );
 
         public TextMeshProUGUI timerTMP;
         public string timerText;
@@ -27,10 +27,11 @@ namespace Assets.Scripts.Controllers {
         }
         /// <summary>
         /// Back-dates the start so the clock resumes from the saved duration. A saved 00:10:00 sets
-        /// the start to now minus 10 minutes.
+        /// the start to now minus 10 minutes, and the clock runs again.
         /// </summary>
         public static void LoadTimer( System.TimeSpan _gameDuration ) {
             TimeManager.gameStartTime = System.DateTime.Now - _gameDuration;
+            TimeManager.gameEndTime = default;
         }
 
         private void Update() {

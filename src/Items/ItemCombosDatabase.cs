@@ -29,7 +29,7 @@ namespace Assets.Scripts.Items
             for (var i = 0; i < AllCombos.Count; i++)
             {
                 var howManyItemsHave = equipedItems.Where(p => AllCombos[i].requiredItems.Contains(p)).ToList();
-                if (AllCombos[i].requiredItems.All(x => equipedItems.Any(y => x == y))
+                if (AllCombos[i].requiredItems.All(x => equipedItems.Count(y => x == y) >= AllCombos[i].requiredItems.Count(y => x == y))
                     && howManyItemsHave.Count >= AllCombos[i].requiredItems.Count)
                 {
                     list.Add(AllCombos[i]);

@@ -173,6 +173,7 @@ namespace Assets.Scripts.Items
                 // slots.
                 currentDraggableItem = this;
             }
+            else currentDraggableItem = null;
         }
 
         /// <summary>

@@ -61,12 +61,12 @@ namespace Assets.Scripts.TitleScreen
         }
 
         /// <summary>
-        /// Formats hours, minutes and seconds as two digits each. For example, 1h 5m 3s becomes
-        /// 01:05:03.
+        /// Formats whole hours, minutes and seconds as two digits at least. For example, 1h 5m 3s
+        /// becomes 01:05:03 and 25h becomes 25:00:00.
         /// </summary>
         public string TimeSpanToString(TimeSpan timeSpan)
         {
-            return timeSpan.Hours.ToString("00") + ":"
+            return ((int)timeSpan.TotalHours).ToString("00") + ":"
                    + timeSpan.Minutes.ToString("00") + ":"
                    + timeSpan.Seconds.ToString("00");
         }

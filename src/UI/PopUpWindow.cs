@@ -140,9 +140,8 @@ namespace Assets.Scripts.UI
             //Description
             i.descTextTMP.text = descResult;
 
-			// Forces the name area on after the branch above, so an empty name still shows the
-			// area.
-			i.nameAreaGameObject.SetActive(true);
+			// The name area shows only with a name, as the branch above set it.
+			i.nameAreaGameObject.SetActive(!string.IsNullOrEmpty(name));
 			i.descAreaGameObject.SetActive(true);
 
 			if (spawnedObject != null)

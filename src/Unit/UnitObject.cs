@@ -79,7 +79,7 @@ namespace Assets.Scripts.Unit
             if (model.idleAnimationClip != null)
             {
                 //Start on a random frame
-                ChangeAnim(model.idleAnimationClip, 0, 0, Random.Range(0, model.idleAnimationClip.length));
+                ChangeAnim(model.idleAnimationClip, 0, 0, Random.Range(0, 1f));
             }
 
             // The collider is the sprite's pixel size divided by 16, plus EdgeSizeCollider. For
@@ -141,9 +141,9 @@ namespace Assets.Scripts.Unit
 
             await Task.Yield();
 
-            // Returns once normalizedTime reaches 1, so a looping state ends after its first
-            // cycle.
-            while (unitAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime < 1)
+            // Returns once the transition is over and normalizedTime reaches 1, so a looping state
+            // ends after its first cycle.
+            while (unitAnimator.IsInTransition(layer) || unitAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime < 1)
             {
                 await Task.Yield();
             }
@@ -160,7 +160,7 @@ namespace Assets.Scripts.Unit
 
             await Task.Yield();
 
-            while (unitAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime < 1)
+            while (unitAnimator.IsInTransition(layer) || unitAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime < 1)
             {
                 await Task.Yield();
             }

@@ -55,9 +55,9 @@ namespace Assets.Scripts.Unit
                 // value.
                 healthPointBar.Initialize(this);
                 healthPointBar.UpdateAnimatedSlider();
-                // BLOCK is negative here, so extra is too: BLOCK -5 gives -0.5, and both shake
-                // arguments come out as 0.25.
-                float extra =  BLOCK / 10f;//damage of enemy divided by 10
+                // The damage is -BLOCK: 5 gives 0.5, a 0.25 s shake of power 0.5; 20 gives 2, a
+                // 0.5 s shake of power 2.
+                float extra =  -BLOCK / 10f;//damage of enemy divided by 10
                 ScreenShakeController.StartShake(0.25f * Mathf.Max(1, extra), Mathf.Max(0.25f, extra));
                 BLOCK = 0;
             }

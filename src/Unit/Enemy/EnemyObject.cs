@@ -51,7 +51,7 @@ namespace Assets.Scripts.Unit.Enemy
 			// Reads layer 2's current clip and restarts it at a random time, so several enemies of
 			// the same type do not animate in step. This needs a clip already playing on layer 2.
 			var clip = animator.GetCurrentAnimatorClipInfo(2)[0].clip;
-			animator.Play(clip.name, 2, Random.Range(0, clip.length));
+			animator.Play(clip.name, 2, Random.Range(0, 1f));
 		}
 
 		private void Update()

@@ -72,11 +72,10 @@ namespace Assets.Scripts.Unit.Player
                 EquipedItems[i].itemSlot = playerInventory.EquipedItems[i];
             }
 
-            // Expects at least as many bag UI slots as bag items; extra UI slots keep whatever
-            // they held.
-            for (int i = 0; i < playerInventory.InBag.Count; i++)
+            // Bag UI slots past the last bag item get an empty slot, so none keeps a stale item.
+            for (int i = 0; i < BagItems.Count; i++)
             {
-                BagItems[i].itemSlot = playerInventory.InBag[i];
+                BagItems[i].itemSlot = i < playerInventory.InBag.Count ? playerInventory.InBag[i] : new ItemSlot();
             }
 
             hpBarSlider.maxValue = PlayerController.i.Player.TotalMaxHealth;
