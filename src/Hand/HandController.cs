@@ -114,6 +114,9 @@ namespace Assets.Scripts.Hand
             HandController c = GameController.GetHandController;
             // The flag stays set for the whole discard and is cleared only after it finishes.
             HandObject.DiscardingHand = true;
+            // A card still being played leaves the hand by itself, so the rest is discarded after
+            // it has resolved.
+            while (CardController.UsingCard) await Task.Yield();
             await c.Hand.DiscardAllHand();
             HandObject.DiscardingHand = false;
         }
