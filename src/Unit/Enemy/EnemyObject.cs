@@ -72,8 +72,7 @@ namespace Assets.Scripts.Unit.Enemy
 
 		public Vector3 GetColliderBounds()
 		{
-			Vector3 minBounds = unitObject.boxCollider.bounds.size;
-			return minBounds;
+			return unitObject.boxCollider.bounds.size;
 		}
 
 
@@ -178,7 +177,7 @@ namespace Assets.Scripts.Unit.Enemy
 			var model = this.enemyModel;
 			// Example: max 20, int bonus 5, percent 0.25 gives 20 + 5 + (int)5.0 = 30. The cast
 			// truncates the percent part.
-			unitView.MHP = model.maxHealth + PlayerManager.EnemyBonusIntHealth() + (int)(PlayerManager.EnemyBonusPercentHealth() * (float)model.maxHealth);
+			unitView.MHP = model.maxHealth + PlayerManager.EnemyBonusIntHealth() + (int)(PlayerManager.EnemyBonusPercentHealth() * model.maxHealth);
 			unitView.HP = unitView.MHP;
 		}
 		#endregion
@@ -254,22 +253,17 @@ namespace Assets.Scripts.Unit.Enemy
 
 				if (card.Card.ActionType == CardActionType.Attack)
 				{
-					var player = GameController.GetPlayerObject.unitView;
-
-
 					float damage = card.Card.BaseStats.Damage;
 					damage += card.isIdealTarget ? card.Card.IdealTargetStats.Damage : 0;
 					//multiply By ATA
-					damage *= player.ATA;
+					damage *= playerView.ATA;
 
 
-					//iteration 3
 					int fixedDamage = card.Card.BaseStats.FixedDamage;
 					fixedDamage += card.isIdealTarget ? card.Card.IdealTargetStats.FixedDamage : 0;
 					damage += fixedDamage;
 
 
-					//iteration 4
 					bool multiplyByATA = card.Card.BaseStats.MultiplyByATA;
 					bool multiplyByDEF = card.Card.BaseStats.MultiplyByDEF;
 					bool multiplyByCardsPlayed = card.Card.BaseStats.MultiplyByCardsPlayed;
