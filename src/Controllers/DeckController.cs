@@ -105,7 +105,7 @@ namespace Assets.Scripts.Controllers
         {
             GameController.GetPlayer.Deck.AddRange(cardModels);
         }
-        public static void AddToDeck2(CardModel[][] cardModels)
+        public static void AddToDeck(CardModel[][] cardModels)
         {
             foreach(CardModel[] array in cardModels)
             {
@@ -126,7 +126,7 @@ namespace Assets.Scripts.Controllers
                 GameController.GetPlayer.Deck.Remove(cartaModel);
             }
         }
-        public static void RemoveFromDeck2(CardModel[][] cardModels)
+        public static void RemoveFromDeck(CardModel[][] cardModels)
         {
             foreach (CardModel[] array in cardModels)
             {

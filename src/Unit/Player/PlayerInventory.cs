@@ -92,7 +92,7 @@ namespace Assets.Scripts.Unit.Player
 
             if (combosRemovidos.Where(p => p.cards.Count > 0).Count() > 0)
             {
-                DeckController.RemoveFromDeck2(combosRemovidos.Select(p => p.cards.ToArray()).ToArray());
+                DeckController.RemoveFromDeck(combosRemovidos.Select(p => p.cards.ToArray()).ToArray());
             }
 
             if (combosRemovidos.Where(p => p.statuses.Count > 0).Count() > 0)
@@ -119,7 +119,7 @@ namespace Assets.Scripts.Unit.Player
 
             if (combosNovos.Where(p => p.cards.Count > 0).Count() > 0)
             {
-                DeckController.AddToDeck2(combosNovos.Select(p => p.cards.ToArray()).ToArray());
+                DeckController.AddToDeck(combosNovos.Select(p => p.cards.ToArray()).ToArray());
             }
 
             if (combosNovos.Where(p => p.statuses.Count > 0).Count() > 0)
