@@ -85,14 +85,14 @@ namespace Assets.Scripts.Cards {
             multipleTimes += MultiplyByCardsPlayed ? cardUsedInTurn - 1 : 0;
             multipleTimes = Mathf.Max(0, multipleTimes);
             
-            int fortuneGain;
+            int ataGain;
             
             for (int i = 0; i < multipleTimes; i++) {
                 foreach (var item in _targets) {
-                    fortuneGain = usedCard.Card.BaseStats.GainATA + (idealTarget ? usedCard.Card.IdealTargetStats.GainATA : 0);
+                    ataGain = usedCard.Card.BaseStats.GainATA + (idealTarget ? usedCard.Card.IdealTargetStats.GainATA : 0);
                     // Gain is scaled by player ATA times MultiplyCurrentAttack but never below 1x;
                     // with gain 2, ATA 4 and multiplier 0.5 the target gets 2 * 2 = 4 bonus.
-                    item.BonusATA += fortuneGain * Mathf.Max(1, playerModelView.ATA * (idealTarget ? usedCard.Card.IdealTargetStats.MultiplyCurrentAttack : usedCard.Card.BaseStats.MultiplyCurrentAttack));
+                    item.BonusATA += ataGain * Mathf.Max(1, playerModelView.ATA * (idealTarget ? usedCard.Card.IdealTargetStats.MultiplyCurrentAttack : usedCard.Card.BaseStats.MultiplyCurrentAttack));
                 };
             }
             await Task.Yield();

@@ -385,12 +385,12 @@ namespace Assets.Scripts.Cards {
       float FinalAtaqueIdeal = (Card.BaseStats.Damage + Card.IdealTargetStats.Damage) * PlayerUnit.ATA;
       float FinalDef = Card.BaseStats.Block * PlayerUnit.DEF;
       float FinalDefIdeal = Card.BaseStats.Block + Card.IdealTargetStats.Block * PlayerUnit.DEF;
-      int FinalHead = Card.BaseStats.Health;
-      int FinalHeadIdeal = Card.BaseStats.Health + Card.IdealTargetStats.Health;
+      int FinalHeal = Card.BaseStats.Health;
+      int FinalHealIdeal = Card.BaseStats.Health + Card.IdealTargetStats.Health;
       int FinalDraw = Card.BaseStats.Draw;
       int FinalDrawIdeal = Card.BaseStats.Draw + Card.IdealTargetStats.Draw;
 
-      return Description.Replace("<BLANKATA>", PlayerUnit.ATA.ToString()).Replace("<ATA>", Mathf.FloorToInt(FinalAtaqueIdeal).ToString()).Replace("<DEF>", Mathf.FloorToInt(FinalDef).ToString()).Replace("<HEAL>", FinalHead.ToString()).Replace("<DRAW>", FinalDraw.ToString()).Replace("<ATAX>", Card.BaseStats.Damage.ToString()).Replace("<ATAB>", Mathf.FloorToInt(FinalAtaque).ToString()).Replace("<DEFX>", Card.BaseStats.Block.ToString());
+      return Description.Replace("<BLANKATA>", PlayerUnit.ATA.ToString()).Replace("<ATA>", Mathf.FloorToInt(FinalAtaqueIdeal).ToString()).Replace("<DEF>", Mathf.FloorToInt(FinalDef).ToString()).Replace("<HEAL>", FinalHeal.ToString()).Replace("<DRAW>", FinalDraw.ToString()).Replace("<ATAX>", Card.BaseStats.Damage.ToString()).Replace("<ATAB>", Mathf.FloorToInt(FinalAtaque).ToString()).Replace("<DEFX>", Card.BaseStats.Block.ToString());
     }
     
     /// <summary>
@@ -404,12 +404,12 @@ namespace Assets.Scripts.Cards {
       string FinalAtaqueIdeal = $"<sprite name=ATA>x{Card.BaseStats.Damage + Card.IdealTargetStats.Damage}";
       string FinalDef = $"<sprite name=DEF>x{Card.BaseStats.Block}";
       string FinalDefIdeal = $"<sprite name=DEF>x{Card.BaseStats.Block + Card.IdealTargetStats.Block}";
-      int FinalHead = Card.BaseStats.Health;
-      int FinalHeadIdeal = Card.BaseStats.Health + Card.IdealTargetStats.Health;
+      int FinalHeal = Card.BaseStats.Health;
+      int FinalHealIdeal = Card.BaseStats.Health + Card.IdealTargetStats.Health;
       int FinalDraw = Card.BaseStats.Draw;
       int FinalDrawIdeal = Card.BaseStats.Draw + Card.IdealTargetStats.Draw;
 
-      return Description.Replace("<BLANKATA>", $"<sprite name=ATA>").Replace("<ATA>", FinalAtaqueIdeal).Replace("<DEF>", FinalDef).Replace("<ATAX>", Card.BaseStats.Damage.ToString()).Replace("<ATAB>", FinalAtaque).Replace("<DEFX>", Card.BaseStats.Block.ToString()).Replace("<HEAL>", FinalHead.ToString()).Replace("<DRAW>", FinalDraw.ToString());
+      return Description.Replace("<BLANKATA>", $"<sprite name=ATA>").Replace("<ATA>", FinalAtaqueIdeal).Replace("<DEF>", FinalDef).Replace("<ATAX>", Card.BaseStats.Damage.ToString()).Replace("<ATAB>", FinalAtaque).Replace("<DEFX>", Card.BaseStats.Block.ToString()).Replace("<HEAL>", FinalHeal.ToString()).Replace("<DRAW>", FinalDraw.ToString());
     }
     /// <summary>
     /// Only enemies matching idealTarget by the card's rule get the crit marker; other target types

@@ -486,9 +486,9 @@ namespace Assets.Scripts.Controllers
         {
             Vector2 PositionTo = Active ? GroupOnScreenPosition : GroupHidePosition;
             // The HUD always moves to the opposite position of the group.
-            Vector2 PositionTo2 = Active ? GroupHidePosition : GroupOnScreenPosition;
+            Vector2 HudPositionTo = Active ? GroupHidePosition : GroupOnScreenPosition;
             GroupToHideOutOfBattle.DOAnchorPos(PositionTo, MovementDuration);
-            PlayerHud.ShowHud(PositionTo2);
+            PlayerHud.ShowHud(HudPositionTo);
         }
     }
 }

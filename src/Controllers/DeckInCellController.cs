@@ -32,24 +32,24 @@ namespace Assets.Scripts.Controllers {
 
         void OnEnable() {
             DestroyChildren();
-            var variableInstantiator = new List<CardModel>();
+            var distinctPile = new List<CardModel>();
             int _pileCount = 0;
             string pileTitle = "";
             switch (pileView) {
                 case DeckPiles.Deck:
-                    variableInstantiator = realDeck;
+                    distinctPile = realDeck;
                     // The header count is the full pile size with duplicates. That pile gives "x3"
                     // while only two cells are shown.
                     _pileCount = DeckController.i.Deck.Count;
                     pileTitle = "Deck";
                     break;
                 case DeckPiles.DrawPile:
-                    variableInstantiator = realDrawPile;
+                    distinctPile = realDrawPile;
                     _pileCount = DeckController.i.DrawPile.Count;
                     pileTitle = PlayerSettingsController.language == Languages.PT_BR ? "Pilha de Compras" : "Draw Pile";
                     break;
                 case DeckPiles.DiscardPile:
-                    variableInstantiator = realDiscardPile;
+                    distinctPile = realDiscardPile;
                     _pileCount = DeckController.i.DiscardPile.Count;
                     pileTitle = PlayerSettingsController.language == Languages.PT_BR ? "Pilha de Descarte" : "Discard Pile";
                     break;
@@ -60,7 +60,7 @@ namespace Assets.Scripts.Controllers {
                 pileCountTMP.text = string.Format( "x{0}", _pileCount );
             if( titleTMP != null )
                 titleTMP.text = pileTitle;
-            deck = variableInstantiator;
+            deck = distinctPile;
             // An empty pile builds no cells, but the title and count are still set above.
             if( deck.Count > 0 ) {
                 SetNewCardCells();

@@ -211,11 +211,11 @@ namespace Assets.Scripts.Items
                 List<ItemModel> itemsRemoved = itemsLimit.Where(p => itemsPicked.Select(p2 => p2.itemModel).Contains(p) == false
                                                                     && p.BossReward == true).ToList();
                 //only get what wasn´t used
-                List<ItemModel> itemsRemoved2 = itemsRemoved.Where(p => lastItemModels.Contains(p) == false).ToList();
+                List<ItemModel> itemsRemovedLaterReroll = itemsRemoved.Where(p => lastItemModels.Contains(p) == false).ToList();
                 //select Item
                 ItemModel selectedItem = ItemDatabase.GetRandomElement();
 
-                if (itemsRemoved2.Count > 0) selectedItem = itemsRemoved2.Random();
+                if (itemsRemovedLaterReroll.Count > 0) selectedItem = itemsRemovedLaterReroll.Random();
 
                 itemModels.Add(selectedItem);
             }

@@ -194,11 +194,11 @@ namespace Assets.Scripts.Items
                 if (IsInventory)
                 {
                     bool hasOnSameSlot = currentDraggableItem.itemSlot.Slot == itemSlot.Slot;
-                    bool isEhEquipSlot = (currentDraggableItem.itemSlot.Slot == PossibleSlots.Weapon
+                    bool draggedIsWeaponOrShield = (currentDraggableItem.itemSlot.Slot == PossibleSlots.Weapon
                                         || currentDraggableItem.itemSlot.Slot == PossibleSlots.Shield);
-                    bool switchEhWeaponAndBack = (itemSlot.Slot == PossibleSlots.Weapon || itemSlot.Slot == PossibleSlots.Shield);
+                    bool targetIsWeaponOrShield = (itemSlot.Slot == PossibleSlots.Weapon || itemSlot.Slot == PossibleSlots.Shield);
 
-                    if (hasOnSameSlot || (isEhEquipSlot && switchEhWeaponAndBack))
+                    if (hasOnSameSlot || (draggedIsWeaponOrShield && targetIsWeaponOrShield))
                     {
                         PlayerInventory.SwitchEquipItem(currentDraggableItem.itemSlot, itemSlot);
 
@@ -214,11 +214,11 @@ namespace Assets.Scripts.Items
                 if (IsInventory)
                 {
                     bool hasOnSameSlot = currentDraggableItem.itemSlot.Slot == itemSlot.Slot;
-                    bool isEhEquipSlot = (currentDraggableItem.itemSlot.Slot == PossibleSlots.Weapon
+                    bool draggedIsWeaponOrShield = (currentDraggableItem.itemSlot.Slot == PossibleSlots.Weapon
                                         || currentDraggableItem.itemSlot.Slot == PossibleSlots.Shield);
-                    bool switchEhWeaponAndBack = (itemSlot.Slot == PossibleSlots.Weapon || itemSlot.Slot == PossibleSlots.Shield);
+                    bool targetIsWeaponOrShield = (itemSlot.Slot == PossibleSlots.Weapon || itemSlot.Slot == PossibleSlots.Shield);
 
-                    if (hasOnSameSlot || (isEhEquipSlot && switchEhWeaponAndBack))
+                    if (hasOnSameSlot || (draggedIsWeaponOrShield && targetIsWeaponOrShield))
                     {
                         PlayerInventory.EquipItem(currentDraggableItem.itemSlot, itemSlot);
 

@@ -19,13 +19,13 @@ namespace Assets.Scripts.Score
         public static void SaveData(ScoreData scoreData)
         {
             var getCurrentPath = SCORE_KEY;
-            var getOldScores = new List<ScoreData>();
+            var scores = new List<ScoreData>();
             if (HasSave())
-                getOldScores = highscoreData.scores.ToList();
+                scores = highscoreData.scores.ToList();
 
-            getOldScores.Add(scoreData);
+            scores.Add(scoreData);
 
-            highscoreData.scores = getOldScores.ToArray();
+            highscoreData.scores = scores.ToArray();
 
             SaveSystem.Save(highscoreData, getCurrentPath);
         }

@@ -46,16 +46,16 @@ namespace Assets.Scripts.UI
             ScoreManager.SaveData(new ScoreData(score, dificultLevel, levelReached, TimeManager.gameDuration, win, TimeManager.gameEndTime));
             PlayerController.DeleteSave();
 
-			var victoryDefeatTest = (win) ? (PlayerSettingsController.language == Languages.PT_BR) ? victoryString : victoryStringEUA
+			var victoryDefeatText = (win) ? (PlayerSettingsController.language == Languages.PT_BR) ? victoryString : victoryStringEUA
 							   : (PlayerSettingsController.language == Languages.PT_BR) ? defeatString : defeatStringEUA;
-			victoryDefeatTMP.text = victoryDefeatTest;
+			victoryDefeatTMP.text = victoryDefeatText;
 
 			// Unlock text shows only on a win below the max difficulty, played at the highest
 			// difficulty already won. This needs at least one win score, because Max throws on an
 			// empty list.
 			unlockTMP.gameObject.SetActive(win && dificultLevel < PlayerManager.instance.maxDifficult && dificultLevel == maxUnlockedDificultLevel);
-			var unlockBaseStringTest = PlayerSettingsController.language == Languages.PT_BR ? unlockBaseString : unlockBaseStringEUA;
-			unlockTMP.text = unlockBaseStringTest.Replace(unlockCharacterToReplace, $"{dificultLevel + 1}");
+			var unlockBaseText = PlayerSettingsController.language == Languages.PT_BR ? unlockBaseString : unlockBaseStringEUA;
+			unlockTMP.text = unlockBaseText.Replace(unlockCharacterToReplace, $"{dificultLevel + 1}");
 
 			enemiesDefeatedTMP.text = enemiesDefeated.ToString();
             levelReachedTMP.text = $"{levelReached}/{MapObject.i.MaxRooms}";
@@ -80,8 +80,8 @@ namespace Assets.Scripts.UI
 
             double seconds = TimeManager.gameDuration.TotalSeconds;
             double maxTimeSeconds = new TimeSpan(0, 15, 0).TotalSeconds;
-            double timeBonusMultipart = 2.75;
-            double timeBonus = Math.Max(0, maxTimeSeconds - seconds) * timeBonusMultipart;
+            double timeBonusMultiplier = 2.75;
+            double timeBonus = Math.Max(0, maxTimeSeconds - seconds) * timeBonusMultiplier;
 
             return score * 10 + ((win) ? (int)timeBonus : 0);
         }

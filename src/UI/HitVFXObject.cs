@@ -30,18 +30,18 @@ namespace Assets.Scripts.UI
 		public static void Spawn(Transform originTransform, HitVFXStates vfxState, bool shakePosition = false)
 		{
 			float shakeValue = 0.5f;
-			Vector3 actualTransform = originTransform.position;
+			Vector3 actualPosition = originTransform.position;
 			if (vfxState != HitVFXStates.CritHit && vfxState != HitVFXStates.InstantDeath)
 			{
-				actualTransform.x += Random.Range(-shakeValue, shakeValue);
-				actualTransform.y += Random.Range(-shakeValue, shakeValue);
-				actualTransform.y += 1;
+				actualPosition.x += Random.Range(-shakeValue, shakeValue);
+				actualPosition.y += Random.Range(-shakeValue, shakeValue);
+				actualPosition.y += 1;
 			}
 			else //Crits should always be above the body
-				actualTransform.y += 2;
+				actualPosition.y += 2;
 
 
-			GlobalSpawn(actualTransform, vfxState, shakePosition);
+			GlobalSpawn(actualPosition, vfxState, shakePosition);
 
 
 		}

@@ -66,10 +66,10 @@ namespace Assets.Scripts.UI
         /// </summary>
         public static void Clear()
         {
-            var renderes = GameObject.FindGameObjectsWithTag(tagName);
-            if (renderes.Count() < 1) { return; }
+            var selectObjects = GameObject.FindGameObjectsWithTag(tagName);
+            if (selectObjects.Count() < 1) { return; }
 
-            foreach (var selectObject in renderes)
+            foreach (var selectObject in selectObjects)
             {
                 Destroy(selectObject);
             }

@@ -81,14 +81,14 @@ namespace Assets.Scripts.Unit.Player
 
             // New ItemSlot objects are made for each entry so that later equipping on the runtime
             // player does not change the template's slot list.
-            foreach (var itemModel in playerTemplate.Inventory.EquipedItems)
+            foreach (var itemSlot in playerTemplate.Inventory.EquipedItems)
             {
-                runtimePlayer.Inventory.EquipedItems.Add(new ItemSlot() { itemModel = itemModel.itemModel, Slot = itemModel.Slot, space = itemModel.space });
+                runtimePlayer.Inventory.EquipedItems.Add(new ItemSlot() { itemModel = itemSlot.itemModel, Slot = itemSlot.Slot, space = itemSlot.space });
             }
 
-            foreach (var itemModel in playerTemplate.Inventory.InBag)
+            foreach (var itemSlot in playerTemplate.Inventory.InBag)
             {
-                runtimePlayer.Inventory.InBag.Add(new ItemSlot() { itemModel = itemModel.itemModel, Slot = itemModel.Slot, space = itemModel.space});
+                runtimePlayer.Inventory.InBag.Add(new ItemSlot() { itemModel = itemSlot.itemModel, Slot = itemSlot.Slot, space = itemSlot.space});
             }
 
             foreach (var cardModel in playerTemplate.Deck)
@@ -161,20 +161,20 @@ namespace Assets.Scripts.Unit.Player
 
             foreach (var item in equipedItems)
             {
-                var itemModel = new ItemSlot();
+                var itemSlot = new ItemSlot();
                 // A saved item goes into the first equipped slot of its own type that is not full.
                 // Weapons and shields can fall back to any free weapon or shield slot. Anything
                 // else with no free slot is assigned to a throwaway ItemSlot and is lost.
                 if (i.Player.Inventory.EquipedItems.Any(p => p.Slot == item.Slot && !p.IsFull))
                 {
-                    itemModel = i.Player.Inventory.EquipedItems.First(p => p.Slot == item.Slot && !p.IsFull);
+                    itemSlot = i.Player.Inventory.EquipedItems.First(p => p.Slot == item.Slot && !p.IsFull);
                 }
                 else if (item.Slot == PossibleSlots.Weapon | item.Slot == PossibleSlots.Shield)
                 {
-                    itemModel = i.Player.Inventory.EquipedItems.OrderBy(p => p.Slot == item.Slot).First(p => p.Slot == PossibleSlots.Weapon | p.Slot == PossibleSlots.Shield && !p.IsFull);
+                    itemSlot = i.Player.Inventory.EquipedItems.OrderBy(p => p.Slot == item.Slot).First(p => p.Slot == PossibleSlots.Weapon | p.Slot == PossibleSlots.Shield && !p.IsFull);
                 }
                
-                itemModel.itemModel = item;
+                itemSlot.itemModel = item;
             }
 
             foreach (var item in inBagItems)

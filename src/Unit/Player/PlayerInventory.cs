@@ -179,19 +179,19 @@ namespace Assets.Scripts.Unit.Player
 
             // Matches the bag entry by model reference; First throws when the model is not in the
             // bag, so the null check below never sees null.
-            var drawItemSlot = inventory.InBag.Where(p => p.itemModel == newItemSlot.itemModel).First();
+            var bagItemSlot = inventory.InBag.Where(p => p.itemModel == newItemSlot.itemModel).First();
 
-            if (drawItemSlot != null)
+            if (bagItemSlot != null)
             {
-                drawItemSlot.itemModel = oldItem.itemModel;
+                bagItemSlot.itemModel = oldItem.itemModel;
 
-                if (drawItemSlot.itemModel == null)
+                if (bagItemSlot.itemModel == null)
                 {
-                    drawItemSlot.Slot = PossibleSlots.None;
+                    bagItemSlot.Slot = PossibleSlots.None;
                 }
                 else
                 {
-                    drawItemSlot.Slot = drawItemSlot.itemModel.Slot;
+                    bagItemSlot.Slot = bagItemSlot.itemModel.Slot;
                 }
             }
 
