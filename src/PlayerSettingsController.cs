@@ -45,8 +45,7 @@ namespace Assets.Scripts
 
         public static void SaveData()
         {
-            string settingsKeyCopy = SETTINGS_KEY;
-            SaveSystem.Save<PlayerSettings>(playerSettings, settingsKeyCopy);
+            SaveSystem.Save<PlayerSettings>(playerSettings, SETTINGS_KEY);
         }
     }
 }

@@ -331,15 +331,13 @@ namespace Assets.Scripts.Cards {
         /// this card's attack count; then grants AP, routes the card to a pile unless it exhausts,
         /// and clears the active card.
         /// </summary>
-        public static async Task UseCard(CardObject usedCard, List<UnitView> _targets, RectTransform cardRT, bool isIdealTarget) {
+        public static async Task UseCard(CardObject usedCard, List<UnitView> _targets, RectTransform cardRT, bool idealTarget) {
             UsingCard = true;
             ActiveCard = usedCard;
 
             List<UnitView> targets = new List<UnitView>();
             // Copy so effects iterating the list aren't affected by changes to the caller's list.
             targets.AddRange(_targets);
-
-            var idealTarget = isIdealTarget;
 
             await AttackUsed(usedCard, targets, idealTarget);
             await DefendUsed(usedCard, idealTarget);

@@ -105,10 +105,8 @@ namespace Assets.Scripts.Cards {
           TypeText == null) {
         return;
       }
-      CardModel model = Card;
-
       actionPointObjectToHide.SetActive(Card.needAP);
-      Artwork.sprite = model.Artwork;
+      Artwork.sprite = Card.Artwork;
       LoadCardAction();
       LoadCardColor();
       LoadCardType();
@@ -150,9 +148,8 @@ namespace Assets.Scripts.Cards {
       ValueText.text = ValueParsing;
     }
     private void LoadCardType() {
-      CardModel model = Card;
       string TypeValueString = "";
-      switch (model.BaseType) {
+      switch (Card.BaseType) {
         case CardBaseType.Bonus: TypeValueString = "B"; break;
         case CardBaseType.Action: TypeValueString = "A"; break;
       }

@@ -18,7 +18,6 @@ namespace Assets.Scripts.Score
         /// </summary>
         public static void SaveData(ScoreData scoreData)
         {
-            var getCurrentPath = SCORE_KEY;
             var scores = new List<ScoreData>();
             if (HasSave())
                 scores = highscoreData.scores.ToList();
@@ -27,7 +26,7 @@ namespace Assets.Scripts.Score
 
             highscoreData.scores = scores.ToArray();
 
-            SaveSystem.Save(highscoreData, getCurrentPath);
+            SaveSystem.Save(highscoreData, SCORE_KEY);
         }
 
         public static void LoadData()
@@ -42,9 +41,7 @@ namespace Assets.Scripts.Score
 
         public static List<ScoreData> GetAllWinsScores()
         {
-            var list = new List<ScoreData>();
-            list.AddRange(highscoreData.scores.Where(p => p.win).ToList());
-            return list;
+            return highscoreData.scores.Where(p => p.win).ToList();
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Assets.Scripts.UI
 
             // Shows the new score when it beats the stored highscore; the highscore is saved just
             // above.
-            highscoreTMP.text = (score > Convert.ToInt32(ScoreManager.GetHighscore())) ? score.ToString() : ScoreManager.GetHighscore().ToString();
+            highscoreTMP.text = (score > ScoreManager.GetHighscore()) ? score.ToString() : ScoreManager.GetHighscore().ToString();
 		}
         #endregion
 

@@ -35,7 +35,7 @@ namespace Assets.Scripts.UI
             var pos = cam.ScreenToWorldPoint(originPosition);
             // Flattens to z 0 so the effect sits in the 2D plane and not at the camera's depth.
             pos.z = 0;
-            GameObject anim = Instantiate(touchAnimationObjectPrefab, pos, Quaternion.identity, this.transform);
+            Instantiate(touchAnimationObjectPrefab, pos, Quaternion.identity, this.transform);
         }
 
     }

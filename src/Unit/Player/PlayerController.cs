@@ -119,11 +119,10 @@ namespace Assets.Scripts.Unit.Player
         /// </summary>
         public static void SaveData(GameState battleState = GameState.PreStart)
         {
-            var path = PLAYER_KEY;
             var playerData = new PlayerData(i, TimeManager.gameDuration,TimeManager.gameRealStartTime, battleState,PlayerManager.randomSeed);
             LoadedPlayer = playerData;
             Debug.Log(playerData.randomSeed);
-            SaveSystem.Save(playerData, path);
+            SaveSystem.Save(playerData, PLAYER_KEY);
         }
 
         /// <summary>
@@ -132,8 +131,7 @@ namespace Assets.Scripts.Unit.Player
         /// </summary>
         public static void LoadData()
         {
-            var path = PLAYER_KEY;
-            var playerData = SaveSystem.Load<PlayerData>(path);
+            var playerData = SaveSystem.Load<PlayerData>(PLAYER_KEY);
             LoadedPlayer = playerData;
 
             var playerClass = PlayerClassesDatabase.GetByName(playerData.className);

@@ -65,8 +65,7 @@ namespace Assets.Scripts.Unit.Player
             get
             {
                 // Health never goes below 1, even when inventory bonuses are negative.
-                int totalHealth = Mathf.Max(maxHealth + PlayerInventory.GetAllBonusHealth(Inventory), 1);
-                return totalHealth;
+                return Mathf.Max(maxHealth + PlayerInventory.GetAllBonusHealth(Inventory), 1);
             }
         }
 
