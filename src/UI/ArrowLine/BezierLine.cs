@@ -21,7 +21,7 @@ namespace Assets.Scripts.UI.ArrowLine
             // The arc height grows with how much farther the end lies from x 0 than the start,
             // limited to 0..1 and then scaled to 0..2.
             var distance = Mathf.Clamp01(Mathf.Abs(positions[2].x) - Mathf.Abs(positions[0].x));
-            point2Yposition = Mathf.Lerp(0, 2, distance);
+            point2Yposition = Mathf.Lerp(0, maxPoint2Yposition, distance);
 
             // The control point is set to the middle x at an absolute height, not one taken from
             // the endpoints.
