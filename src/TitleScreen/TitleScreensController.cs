@@ -41,11 +41,11 @@ namespace Assets.Scripts.TitleScreen
                 }
             }
             NameOfGameObject = NameOfGameObject.ToLower();
-            var check = (i.screens.Select(p => p.name.ToLower()).Contains(NameOfGameObject) || NameOfGameObject == i.safeString);
+            var activeScreenExists = (i.screens.Select(p => p.name.ToLower()).Contains(NameOfGameObject) || NameOfGameObject == i.safeString);
             // The safe string leaves previousActiveScreen untouched, so returning goes back to the
             // screen shown before.
             i.previousActiveScreen = NameOfGameObject == i.safeString ? i.previousActiveScreen : i.activeScreen;
-            i.activeScreen = check ? NameOfGameObject : "";
+            i.activeScreen = activeScreenExists ? NameOfGameObject : "";
             i.SetScreenVisibility();
         }
 
@@ -66,15 +66,15 @@ namespace Assets.Scripts.TitleScreen
             }
             else if (screensWithNoBg.Select(p => p.name.ToLower()).Contains(activeScreen))
             {
-                var getScreen = screens.Where(p => p.name.ToLower() == activeScreen).FirstOrDefault();
-                getScreen.SetActive(true);
-                getScreen.GetComponent<UI.ScreenTween>().OnEnable();
+                var toBeActive = screens.Where(p => p.name.ToLower() == activeScreen).FirstOrDefault();
+                toBeActive.SetActive(true);
+                toBeActive.GetComponent<UI.ScreenTween>().OnEnable();
             }
             else
             {
-                var getScreen = screens.Where(p => p.name.ToLower() == activeScreen).FirstOrDefault();
-                getScreen.SetActive(true);
-                var screenTween = getScreen.GetComponent<UI.ScreenTween>();
+                var toBeActive = screens.Where(p => p.name.ToLower() == activeScreen).FirstOrDefault();
+                toBeActive.SetActive(true);
+                var screenTween = toBeActive.GetComponent<UI.ScreenTween>();
                 if (screenTween != null)
                 {
                     screenTween.OnEnable();
